@@ -2,7 +2,6 @@ using Fisobs.Core;
 using Fisobs.Items;
 using Fisobs.Properties;
 using Fisobs.Sandbox;
-using MoreSlugcats;
 using UnityEngine;
 
 namespace Tranqspears;
