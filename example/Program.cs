@@ -1,6 +1,9 @@
 // The host's part: loads the plug-in as BepInEx does, then plays the game's side of each job.
 using System.Reflection;
 using BepInEx;
+using Fisobs.Core;
+using Fisobs.Items;
+using Fisobs.Properties;
 using Tranqspears;
 
 BaseUnityPlugin plugin = PluginLoader.Load(Assembly.Load("Tranqspears"))[0];
@@ -22,3 +25,30 @@ guard.ReGearInDen();
 foreach (AbstractPhysicalObject.CreatureGripStick grip in guard.parent.stuckObjects)
     Console.WriteLine($"Outpost guard's den restock: grips a {grip.B.type} ({grip.B.GetType().Name}) in grasp {grip.grasp}");
 Console.WriteLine($"Den room holds: {string.Join(", ", den.entities.Select(e => ((AbstractPhysicalObject)e).type))}");
+
+Fisob fisob = Content.Fisobs[Enums.TranqSpear.value];
+Fisobs.Sandbox.SandboxUnlock unlock = fisob.SandboxUnlocks[0];
+SimpleIcon icon = (SimpleIcon)fisob.Icon;
+Console.WriteLine($"Sandbox unlock {unlock.Type} under {unlock.Parent}, icon {icon.SpriteName} {icon.SpriteColor}, cost {fisob.SandboxPerformanceCost.Linear} linear, {fisob.SandboxPerformanceCost.Exponential} exponential");
+WorldCoordinate pos = new WorldCoordinate { room = den.index, x = 5, y = 3 };
+TranqSpearAbstract spawned = (TranqSpearAbstract)Content.Spawn(world, unlock.Type, pos, world.game.GetNewID());
+Console.WriteLine($"Spawned from the sandbox: {spawned.type} with juice {spawned.juice}");
+
+TranqSpearAbstract saved = new TranqSpearAbstract(world, null, pos, world.game.GetNewID()) { juice = 0.42f };
+string line = saved.ToString();
+TranqSpearAbstract loaded = (TranqSpearAbstract)Content.Load(world, line);
+Console.WriteLine($"Saved as \"{line}\", loaded back as {loaded.type} with juice {loaded.juice}");
+
+saved.Realize();
+ItemProperties properties = Content.PropertiesOf(saved.realizedObject);
+Player.ObjectGrabability grabability = Player.ObjectGrabability.CantGrab;
+bool throwable = false, lethal = false;
+int collect = 0, pickup = 0, use = 0;
+Scavenger holder = new Scavenger { grasps = { [0] = new Creature.Grasp(saved.realizedObject) } };
+properties.Grabability(new Player(), ref grabability);
+properties.Throwable(new Player(), ref throwable);
+properties.ScavCollectScore(holder, ref collect);
+properties.ScavWeaponPickupScore(holder, ref pickup);
+properties.ScavWeaponUseScore(holder, ref use);
+properties.LethalWeapon(holder, ref lethal);
+Console.WriteLine($"A player is told: {grabability}, throwable {throwable}; a scavenger holding it: collect {collect}, pickup {pickup}, weapon use {use}, lethal {lethal}");

@@ -10,6 +10,7 @@ public class TranqSpearAbstract : AbstractSpear
     public float juice;
     public TranqSpearAbstract(World world, Spear realizedObject, WorldCoordinate pos, EntityID ID) : base(world, realizedObject, pos, ID, false)
     {
+        type = Enums.TranqSpear;
         // New spears, including scavenger trade and den spears, always start full.
         juice = 1f;
     }

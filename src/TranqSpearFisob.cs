@@ -23,6 +23,13 @@ public class TranqSpearFisob : Fisob
         tranqSpear.juice = entitySaveData.CustomData != string.Empty ? float.Parse(entitySaveData.CustomData) : 1f;
         return tranqSpear;
     }
+
+    private static readonly TranqSpearProperties properties = new TranqSpearProperties();
+
+    public override ItemProperties Properties(PhysicalObject forObject)
+    {
+        return properties;
+    }
 }
 
 public class TranqSpearProperties : ItemProperties
