@@ -52,3 +52,24 @@ properties.ScavWeaponPickupScore(holder, ref pickup);
 properties.ScavWeaponUseScore(holder, ref use);
 properties.LethalWeapon(holder, ref lethal);
 Console.WriteLine($"A player is told: {grabability}, throwable {throwable}; a scavenger holding it: collect {collect}, pickup {pickup}, weapon use {use}, lethal {lethal}");
+
+Room room = new Room(world.game, 0f);
+room.AddObject(saved.realizedObject);
+TranqSpear spear = (TranqSpear)saved.realizedObject;
+saved.juice = 1f;
+BigSpider spider = new BigSpider(false);
+spear.LodgeInCreature(spider);
+for (int i = 0; i < 25; i++) spear.Update(false);
+Console.WriteLine($"After 25 updates in a big spider: juice {saved.juice:0.00}, stun {spider.stun}");
+spear.LodgeInCreature(new BigSpider(true));
+spear.Update(false);
+Console.WriteLine($"After one update in a spitter spider: juice {saved.juice:0.00}");
+spear.ChangeMode(Spear.Mode.StuckInWall);
+Console.WriteLine($"Hitting a wall leaves it {spear.mode}");
+
+RoomCamera rCam = new RoomCamera();
+RoomCamera.SpriteLeaser sLeaser = new RoomCamera.SpriteLeaser();
+spear.InitiateSprites(sLeaser, rCam);
+spear.DrawSprites(sLeaser, rCam, 1f, new UnityEngine.Vector2(0f, 0f));
+Console.WriteLine($"Drawn: {sLeaser.sprites.Length} sprites, {rCam.ReturnFContainer("Items").children.Count} of them in the Items container");
+Console.WriteLine($"Spear at {spear.firstChunk.pos}, body mesh starts at {string.Join(" ", ((TriangleMesh)sLeaser.sprites[2]).vertices.Take(4))}");
