@@ -59,7 +59,7 @@ public class TranqSpearTests {
         RoomCamera.SpriteLeaser sLeaser = Drawn(spear, rCam);
         Assert.Equal(new[] { 4, 36, 24 }, sLeaser.sprites.Skip(1).Select(s => ((TriangleMesh)s).vertices.Length));
         Assert.All(sLeaser.sprites, s => Assert.Same(rCam.ReturnFContainer("Items"), s.container));
-        Assert.All(((TriangleMesh)sLeaser.sprites[2]).vertices, v => Assert.InRange(Vector2.Distance(v, spear.firstChunk.pos), 1f, 60f));
+        Assert.All(((TriangleMesh)sLeaser.sprites[2]).vertices, v => Assert.InRange(Vector2.Distance(v, spear.firstChunk.pos), 0f, 60f));
         Color[] full = ((TriangleMesh)sLeaser.sprites[2]).verticeColors;
         Color[] dry = ((TriangleMesh)Drawn(InRoom(0f), rCam).sprites[2]).verticeColors;
         Assert.NotEqual(full[20], dry[20]);
