@@ -13,7 +13,8 @@ Console.WriteLine($"Loaded {info.Name} ({info.GUID}) version {info.Version}");
 World world = new World { region = { name = args.Length > 0 ? args[0] : "SU" } };
 AbstractRoom den = new AbstractRoom { index = 1 };
 world.abstractRooms.Add(den);
-ScavengerAbstractAI NewScavenger() => new ScavengerAbstractAI(world, new AbstractCreature(world, new WorldCoordinate { room = den.index, x = 5, y = 3 }, world.game.GetNewID()));
+WorldCoordinate pos = new WorldCoordinate { room = den.index, x = 5, y = 3 };
+ScavengerAbstractAI NewScavenger() => new ScavengerAbstractAI(world, new AbstractCreature(world, pos, world.game.GetNewID()));
 
 ScavengerAbstractAI trader = NewScavenger();
 int tranqTrades = Enumerable.Range(0, 100).Count(_ => trader.TradeItem(true) is TranqSpearAbstract);
@@ -30,7 +31,6 @@ Fisob fisob = Content.Fisobs[Enums.TranqSpear.value];
 Fisobs.Sandbox.SandboxUnlock unlock = fisob.SandboxUnlocks[0];
 SimpleIcon icon = (SimpleIcon)fisob.Icon;
 Console.WriteLine($"Sandbox unlock {unlock.Type} under {unlock.Parent}, icon {icon.SpriteName} {icon.SpriteColor}, cost {fisob.SandboxPerformanceCost.Linear} linear, {fisob.SandboxPerformanceCost.Exponential} exponential");
-WorldCoordinate pos = new WorldCoordinate { room = den.index, x = 5, y = 3 };
 TranqSpearAbstract spawned = (TranqSpearAbstract)Content.Spawn(world, unlock.Type, pos, world.game.GetNewID());
 Console.WriteLine($"Spawned from the sandbox: {spawned.type} with juice {spawned.juice}");
 

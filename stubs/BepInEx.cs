@@ -22,9 +22,7 @@ namespace BepInEx {
     public abstract class BaseUnityPlugin : MonoBehaviour { }
 
     public static class PluginLoader {
-        /// <summary>
-        /// Creates each [BepInPlugin] class of the assembly and sends it Unity's OnEnable message.
-        /// </summary>
+        // Creates each [BepInPlugin] class of the assembly and sends it Unity's OnEnable message.
         public static List<BaseUnityPlugin> Load(Assembly assembly) {
             List<BaseUnityPlugin> plugins = new List<BaseUnityPlugin>();
             foreach (Type type in assembly.GetTypes()) {

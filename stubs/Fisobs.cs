@@ -15,14 +15,11 @@ namespace Fisobs.Core {
             foreach (Fisob fisob in content) Fisobs[fisob.Type.value] = fisob;
         }
 
-        /// <summary>
-        /// Reads a line written by SaveToString; null when no fisob has its type.
-        /// </summary>
+        // Reads a line written by SaveToString; null when no fisob has its type.
         public static AbstractPhysicalObject Load(World world, string line) {
             string[] parts = line.Split(new[] { '|' }, 4);
-            if (parts.Length < 3 || !Fisobs.TryGetValue(parts[0], out Fisob fisob)) return null;
-            EntitySaveData data = new EntitySaveData { ID = EntityID.FromString(parts[1]), Pos = WorldCoordinate.FromString(parts[2]), CustomData = parts.Length > 3 ? parts[3] : "" };
-            return fisob.Parse(world, data, null);
+            if (!Fisobs.TryGetValue(parts[0], out Fisob fisob)) return null;
+            return fisob.Parse(world, new EntitySaveData { ID = EntityID.FromString(parts[1]), Pos = WorldCoordinate.FromString(parts[2]), CustomData = parts[3] }, null);
         }
 
         public static AbstractPhysicalObject Spawn(World world, MultiplayerUnlocks.SandboxUnlockID unlockID, WorldCoordinate pos, EntityID id) {
@@ -36,7 +33,7 @@ namespace Fisobs.Core {
         public static ItemProperties PropertiesOf(PhysicalObject obj) =>
             Fisobs.TryGetValue(obj.abstractPhysicalObject.type.value, out Fisob fisob) ? fisob.Properties(obj) : null;
 
-        public static string SaveToString(this AbstractPhysicalObject apo, string customData = "") =>
+        public static string SaveToString(this AbstractPhysicalObject apo, string customData) =>
             $"{apo.type.value}|{apo.ID}|{apo.pos}|{customData}";
     }
 

@@ -4,12 +4,11 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public class FSprite {
-    public string elementName;
     public float x, y, rotation;
     public Color color = new Color(1f, 1f, 1f);
     public FContainer container;
 
-    public FSprite(string elementName) { this.elementName = elementName; }
+    public FSprite(string elementName) { }
 }
 
 public class TriangleMesh : FSprite {
@@ -21,9 +20,7 @@ public class TriangleMesh : FSprite {
         if (customColor) verticeColors = new Color[vertexCount];
     }
 
-    /// <summary>
-    /// A strip of quads, four vertices a segment; pointyTip only changes the triangles drawn.
-    /// </summary>
+    // A strip of quads, four vertices a segment; pointyTip only changes the triangles drawn.
     public static TriangleMesh MakeLongMesh(int segments, bool pointyTip, bool customColor) => new TriangleMesh(segments * 4, customColor);
 
     public void MoveVertice(int ind, Vector2 pos) { vertices[ind] = pos; }

@@ -5,9 +5,7 @@ using System.Collections.Generic;
 using RWCustom;
 using UnityEngine;
 
-/// <summary>
-/// An extensible enum: an entry made with register true is added to the list of its kind.
-/// </summary>
+// An extensible enum: an entry made with register true is added to the list of its kind.
 public abstract class ExtEnum<T> where T : ExtEnum<T> {
     public static readonly List<string> values = new List<string>();
     public readonly string value;
@@ -83,19 +81,15 @@ public class AbstractPhysicalObject : AbstractWorldEntity {
         public AbstractObjectType(string value, bool register) : base(value, register) { }
     }
 
-    /// <summary>
-    /// Like every stick, it is recorded on both objects.
-    /// </summary>
+    // Like every stick, it is recorded on both objects.
     public class CreatureGripStick {
         public AbstractPhysicalObject A, B;
         public int grasp;
-        public bool carry;
 
         public CreatureGripStick(AbstractCreature creature, AbstractPhysicalObject carried, int grasp, bool carry) {
             A = creature;
             B = carried;
             this.grasp = grasp;
-            this.carry = carry;
             A.stuckObjects.Add(this);
             B.stuckObjects.Add(this);
         }
@@ -117,11 +111,7 @@ public class AbstractPhysicalObject : AbstractWorldEntity {
 }
 
 public class AbstractSpear : AbstractPhysicalObject {
-    public bool explosive;
-
-    public AbstractSpear(World world, Spear realizedObject, WorldCoordinate pos, EntityID ID, bool explosive) : base(world, AbstractObjectType.Spear, realizedObject, pos, ID) {
-        this.explosive = explosive;
-    }
+    public AbstractSpear(World world, Spear realizedObject, WorldCoordinate pos, EntityID ID, bool explosive) : base(world, AbstractObjectType.Spear, realizedObject, pos, ID) { }
 }
 
 public class AbstractCreature : AbstractPhysicalObject {
@@ -144,9 +134,7 @@ public class ScavengerAbstractAI : AbstractCreatureAI {
     }
 
     public ScavengerSquad squad;
-    /// <summary>
-    /// How many times the game's own den restock ran.
-    /// </summary>
+    // How many times the game's own den restock ran.
     public int denRestocks;
 
     public ScavengerAbstractAI(World world, AbstractCreature parent) : base(world, parent) { }
@@ -168,9 +156,7 @@ public class BodyChunk {
     public bool goThroughFloors;
 }
 
-/// <summary>
-/// A room in play: its floor is a flat line at height floor.
-/// </summary>
+// A room in play: its floor is a flat line at height floor.
 public class Room {
     public Game game;
     public float floor;
@@ -200,9 +186,7 @@ public class Creature : PhysicalObject {
 
     public CreatureTemplate Template;
     public Grasp[] grasps = new Grasp[4];
-    /// <summary>
-    /// The longest stun given, in ticks.
-    /// </summary>
+    // The longest stun given, in ticks.
     public int stun;
 
     public Creature(CreatureTemplate.Type type) { Template = new CreatureTemplate(type); }
@@ -240,15 +224,13 @@ public class Scavenger : Creature {
 }
 
 public class Spear : PhysicalObject {
-    public enum Mode { Free, Thrown, StuckInWall, StuckInCreature }
+    public enum Mode { Free, StuckInWall, StuckInCreature }
     public Mode mode;
     public PhysicalObject stuckInObject;
     public float spearDamageBonus = 1f;
     public int blink;
     public Color blinkColor = new Color(1f, 1f, 1f);
-    /// <summary>
-    /// The direction the spear points in.
-    /// </summary>
+    // The direction the spear points in.
     public Vector2 rotation = new Vector2(1f, 0f);
 
     public Spear(AbstractPhysicalObject abstractPhysicalObject, World world) {
@@ -258,9 +240,7 @@ public class Spear : PhysicalObject {
 
     public virtual void ChangeMode(Mode newMode) { mode = newMode; }
 
-    /// <summary>
-    /// What a hit does: the spear lodges in the creature.
-    /// </summary>
+    // What a hit does: the spear lodges in the creature.
     public void LodgeInCreature(Creature creature) {
         stuckInObject = creature;
         ChangeMode(Mode.StuckInCreature);
@@ -275,9 +255,7 @@ public class Spear : PhysicalObject {
     public virtual void AddToContainer(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, FContainer newContatiner) { }
     public virtual void ApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) { }
 
-    /// <summary>
-    /// Places sprite 0 at the spear and turns it to the spear's direction.
-    /// </summary>
+    // Places sprite 0 at the spear and turns it to the spear's direction.
     public virtual void DrawSprites(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, float timeStacker, Vector2 camPos) {
         Vector2 p = Vector2.Lerp(firstChunk.lastPos, firstChunk.pos, timeStacker) - camPos;
         sLeaser.sprites[0].x = p.x;
@@ -304,9 +282,7 @@ public static class SharedPhysics {
         }
     }
 
-    /// <summary>
-    /// A point below the room's floor is put on it, and its downward speed stopped.
-    /// </summary>
+    // A point below the room's floor is put on it, and its downward speed stopped.
     public static TerrainCollisionData VerticalCollision(Room room, TerrainCollisionData cd) {
         if (cd.pos.y - cd.rad < room.floor) {
             cd.pos.y = room.floor + cd.rad;
@@ -321,8 +297,7 @@ public static class SharedPhysics {
 }
 
 public class RoomPalette {
-    public Color blackColor, fogColor;
-    public RoomPalette(Color blackColor, Color fogColor) { this.blackColor = blackColor; this.fogColor = fogColor; }
+    public Color blackColor = new Color(0.01f, 0.01f, 0.01f), fogColor = new Color(0.5f, 0.5f, 0.6f);
 }
 
 public class RoomCamera {
@@ -331,7 +306,7 @@ public class RoomCamera {
     }
 
     readonly Dictionary<string, FContainer> containers = new Dictionary<string, FContainer>();
-    public RoomPalette currentPalette = new RoomPalette(new Color(0.01f, 0.01f, 0.01f), new Color(0.5f, 0.5f, 0.6f));
+    public RoomPalette currentPalette = new RoomPalette();
 
     public FContainer ReturnFContainer(string layerName) {
         if (!containers.TryGetValue(layerName, out FContainer container)) containers[layerName] = container = new FContainer();

@@ -17,9 +17,7 @@ namespace RWCustom {
 
         public static float VecToDeg(Vector2 v) => (float)(Math.Atan2(v.x, v.y) * 180.0 / Math.PI);
 
-        /// <summary>
-        /// A random normalized vector.
-        /// </summary>
+        // A random normalized vector.
         public static Vector2 RNV() => DegToVec(UnityEngine.Random.value * 360f);
 
         public static Vector2 DirVec(Vector2 from, Vector2 to) => (to - from).normalized;
@@ -29,15 +27,11 @@ namespace RWCustom {
             return new Vector2(-dir.y, dir.x);
         }
 
-        /// <summary>
-        /// Maps val from [fromA, fromB] onto [toA, toB], clamped, with the share raised to exponent.
-        /// </summary>
+        // Maps val from [fromA, fromB] onto [toA, toB], clamped, with the share raised to exponent.
         public static float LerpMap(float val, float fromA, float fromB, float toA, float toB, float exponent) =>
             Mathf.Lerp(toA, toB, Mathf.Pow(Mathf.InverseLerp(fromA, fromB, val), exponent));
 
-        /// <summary>
-        /// Cubic Bezier curve from A to B, leaving A toward cA and arriving at B from cB.
-        /// </summary>
+        // Cubic Bezier curve from A to B, leaving A toward cA and arriving at B from cB.
         public static Vector2 Bezier(Vector2 A, Vector2 cA, Vector2 B, Vector2 cB, float f) {
             float u = 1f - f;
             return A * (u * u * u) + cA * (3f * u * u * f) + cB * (3f * u * f * f) + B * (f * f * f);

@@ -16,7 +16,6 @@ namespace UnityEngine {
         public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
         public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
         public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-        public static Vector2 operator *(float d, Vector2 a) => a * d;
         public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0f);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
@@ -34,23 +33,18 @@ namespace UnityEngine {
         public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
-        public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
 
-        /// <summary>
-        /// Turns a toward b by the share t of the angle between them, and lerps the length.
-        /// </summary>
+        // Turns a toward b by the share t of the angle between them, and lerps the length.
         public static Vector3 Slerp(Vector3 a, Vector3 b, float t) {
             t = Mathf.Clamp01(t);
             float la = a.magnitude, lb = b.magnitude;
             if (la < 1E-05f || lb < 1E-05f) return a * (1f - t) + b * t;
             Vector3 na = a * (1f / la), nb = b * (1f / lb);
-            float dot = Math.Max(-1f, Math.Min(1f, na.x * nb.x + na.y * nb.y + na.z * nb.z));
-            Vector3 side = nb - na * dot;
-            if (side.magnitude < 1E-05f) return na * Mathf.Lerp(la, lb, t);
-            float angle = (float)Math.Acos(dot) * t;
-            return (na * (float)Math.Cos(angle) + side * ((float)Math.Sin(angle) / side.magnitude)) * Mathf.Lerp(la, lb, t);
+            double angle = Math.Acos(Math.Max(-1f, Math.Min(1f, na.x * nb.x + na.y * nb.y + na.z * nb.z))), sin = Math.Sin(angle);
+            if (sin < 1E-05) return na * Mathf.Lerp(la, lb, t);
+            return (na * (float)(Math.Sin((1f - t) * angle) / sin) + nb * (float)(Math.Sin(t * angle) / sin)) * Mathf.Lerp(la, lb, t);
         }
     }
 
@@ -79,9 +73,7 @@ namespace UnityEngine {
 
         public static void InitState(int seed) { rng = new System.Random(seed); }
         public static float value => (float)rng.NextDouble();
-        /// <summary>
-        /// The upper bound is excluded.
-        /// </summary>
-        public static int Range(int min, int max) => min < max ? rng.Next(min, max) : min;
+        // The upper bound is excluded.
+        public static int Range(int min, int max) => rng.Next(min, max);
     }
 }

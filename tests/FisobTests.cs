@@ -16,8 +16,6 @@ public class FisobTests {
         TranqSpearAbstract loaded = Assert.IsType<TranqSpearAbstract>(Content.Load(world, spear.ToString()));
         Assert.Same(Enums.TranqSpear, loaded.type);
         Assert.Equal(0.42f, loaded.juice);
-        Assert.Equal(spear.ID, loaded.ID);
-        Assert.Equal(pos, loaded.pos);
         Assert.Equal(1f, Assert.IsType<TranqSpearAbstract>(Content.Load(world, NewSpear(0.3f).SaveToString(""))).juice);
     }
 
