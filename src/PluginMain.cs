@@ -22,11 +22,11 @@ namespace Tranqspears {
             // One den restock in ten gets a spear, and squads that protect a creature or guard an
             // outpost always do.
             if (UnityEngine.Random.value < 0.1f || self.squad?.missionType == ScavengerAbstractAI.ScavengerSquad.MissionID.ProtectCreature || self.squad?.missionType == ScavengerAbstractAI.ScavengerSquad.MissionID.GuardOutpost) {
-                TranqSpearAbstract tranqSpear = new TranqSpearAbstract(((AbstractCreatureAI)self).world, null, ((AbstractWorldEntity)((AbstractCreatureAI)self).parent).pos, ((AbstractCreatureAI)self).world.game.GetNewID());
-                ((AbstractCreatureAI)self).world.GetAbstractRoom(((AbstractWorldEntity)((AbstractCreatureAI)self).parent).pos).AddEntity((AbstractWorldEntity)tranqSpear);
+                TranqSpearAbstract tranqSpear = new TranqSpearAbstract(self.world, null, self.parent.pos, self.world.game.GetNewID());
+                self.world.GetAbstractRoom(self.parent.pos).AddEntity(tranqSpear);
                 // Grip index is drawn from 2 or 3, since Random.Range with ints excludes the upper
                 // bound, so the spear goes to a back slot rather than a hand.
-                new AbstractPhysicalObject.CreatureGripStick(((AbstractCreatureAI)self).parent, (AbstractPhysicalObject)tranqSpear, UnityEngine.Random.Range(2, 4), true);
+                new AbstractPhysicalObject.CreatureGripStick(self.parent, tranqSpear, UnityEngine.Random.Range(2, 4), true);
             }
             // The original runs after the spear is added, so the den regear still happens on top
             // of it.
@@ -37,10 +37,10 @@ namespace Tranqspears {
         {
             // A trade yields a tranquilizer spear with chance 0.3, or in region "HP" with about
             // 0.86 (0.3 plus 0.7 times 0.8).
-            if (UnityEngine.Random.value < 0.3f || (((AbstractCreatureAI)self).world.region.name == "HP" && UnityEngine.Random.value < 0.8f)) {
+            if (UnityEngine.Random.value < 0.3f || (self.world.region.name == "HP" && UnityEngine.Random.value < 0.8f)) {
                 // The spear is returned without being added to any room; placing it is left to
                 // whoever receives the trade item.
-                return new TranqSpearAbstract(((AbstractCreatureAI)self).world, null, ((AbstractWorldEntity)((AbstractCreatureAI)self).parent).pos, ((AbstractCreatureAI)self).world.game.GetNewID());
+                return new TranqSpearAbstract(self.world, null, self.parent.pos, self.world.game.GetNewID());
             }
             return orig.Invoke(self, main);
         }
