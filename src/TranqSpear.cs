@@ -189,14 +189,14 @@ public class TranqSpear : Spear
             color2 = Color.Lerp(color2, new Color(0.9f, 0.5f, 0.5f), maggotRot * 0.5f);
         }
         for (int i = 0; i < (sLeaser.sprites[2] as TriangleMesh).verticeColors.Length; i++) {
-            float t = Mathf.InverseLerp(0f, (float)((sLeaser.sprites[2] as TriangleMesh).verticeColors.Length - 1), (float)i);
+            float t = Mathf.InverseLerp(0f, (sLeaser.sprites[2] as TriangleMesh).verticeColors.Length - 1, i);
             (sLeaser.sprites[2] as TriangleMesh).verticeColors[i] = Color.Lerp(color, maggotColor, 0.25f + Mathf.InverseLerp(0f, 0.2f + 0.8f * maggotRot, t) * 0.75f);
         }
         (sLeaser.sprites[2] as TriangleMesh).verticeColors[0] = color2;
         (sLeaser.sprites[2] as TriangleMesh).verticeColors[1] = color2;
         for (int j = 0; j < (sLeaser.sprites[3] as TriangleMesh).verticeColors.Length; j++) {
-            float t2 = Mathf.InverseLerp(0f, (float)((sLeaser.sprites[3] as TriangleMesh).verticeColors.Length - 1), (float)j);
-            (sLeaser.sprites[3] as TriangleMesh).verticeColors[j] = Custom.RGB2RGBA(color2, Mathf.InverseLerp(0f, 0.2f, t2) * (1f - 0.75f * maggotRot - 0f));
+            float t2 = Mathf.InverseLerp(0f, (sLeaser.sprites[3] as TriangleMesh).verticeColors.Length - 1, j);
+            (sLeaser.sprites[3] as TriangleMesh).verticeColors[j] = Custom.RGB2RGBA(color2, Mathf.InverseLerp(0f, 0.2f, t2) * (1f - 0.75f * maggotRot));
         }
     }
     public override void DrawSprites(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, float timeStacker, Vector2 camPos)
@@ -222,18 +222,17 @@ public class TranqSpear : Spear
         // Longer stretched bodies are drawn thinner: width factor 1 at total length 20, easing to
         // 0.3 at 140.
         float num2 = Custom.LerpMap(Vector2.Distance(vector2, vector3) + Vector2.Distance(vector3, vector4), 20f, 140f, 1f, 0.3f, 2f);
-        float num3 = 1f;
         Vector2 a = Custom.DegToVec(-45f);
 
         for (int i = 0; i < meshSegs; i++) {
-            float val = Mathf.InverseLerp(1f, (float)meshSegs - 1f, (float)i);
+            float val = Mathf.InverseLerp(1f, meshSegs - 1f, i);
             // The first two segments are fixed narrow widths (0.5 and 1.5) to form a neck at the
             // needle.
-            float num4 = ((i < 2) ? (0.5f + (float)i) : (Custom.LerpMap(val, 0.5f, 1f, Mathf.Lerp(3f, 2.5f, val), 1f, 3f) * num2)) * num3;
+            float num4 = (i < 2) ? (0.5f + i) : (Custom.LerpMap(val, 0.5f, 1f, Mathf.Lerp(3f, 2.5f, val), 1f, 3f) * num2);
             if (bloat > 0 && i > 1) {
                 // Bloat widens the middle by up to 65%; squeeze moves a pinch along the body
                 // toward width 1.
-                num4 = Mathf.Lerp(num4 * (1.2f + 0.65f * Mathf.Sin(3.1415927f * val) * bloat), 1, (0.5f + 0.5f * squeeze) * Mathf.InverseLerp(1f - squeeze - 0.1f, 1f - squeeze + 0.1f, val));
+                num4 = Mathf.Lerp(num4 * (1.2f + 0.65f * Mathf.Sin(Mathf.PI * val) * bloat), 1, (0.5f + 0.5f * squeeze) * Mathf.InverseLerp(1f - squeeze - 0.1f, 1f - squeeze + 0.1f, val));
             }
             num4 *= sizeFac;
             Vector2 p;
@@ -255,7 +254,7 @@ public class TranqSpear : Spear
             (sLeaser.sprites[2] as TriangleMesh).MoveVertice(i * 4 + 3, p + perp * num4 - camPos);
             // Only segments 2 to 7 get a highlight, matching the six segments of sprite 3.
             if (i > 1 && i < meshSegs - 1) {
-                float d = Mathf.Lerp(0.2f, 0.5f, Mathf.Sin(3.1415927f * Mathf.Pow(Mathf.InverseLerp(2f, (float)(meshSegs - 2), (float)i), 0.5f)));
+                float d = Mathf.Lerp(0.2f, 0.5f, Mathf.Sin(Mathf.PI * Mathf.Pow(Mathf.InverseLerp(2f, meshSegs - 2, i), 0.5f)));
                 (sLeaser.sprites[3] as TriangleMesh).MoveVertice((i - 2) * 4, (vector8 + a * num * d + p + a * num4 * d) / 2f - perp * (num4 + num) * 0.5f * d - camPos);
                 (sLeaser.sprites[3] as TriangleMesh).MoveVertice((i - 2) * 4 + 1, (vector8 + a * num * d + p + a * num4 * d) / 2f + perp * (num4 + num) * 0.5f * d - camPos);
                 (sLeaser.sprites[3] as TriangleMesh).MoveVertice((i - 2) * 4 + 2, p + a * num4 * d - perp * num4 * d - camPos);
@@ -266,10 +265,10 @@ public class TranqSpear : Spear
             num = num4;
         }
 
-        (sLeaser.sprites[1] as TriangleMesh).MoveVertice(0, Vector2.Lerp((sLeaser.sprites[2] as TriangleMesh).vertices[4] - Custom.DirVec((sLeaser.sprites[2] as TriangleMesh).vertices[4], (sLeaser.sprites[2] as TriangleMesh).vertices[5]) * 5f, vector2 + vector5 * 0f - camPos, 0.5f));
-        (sLeaser.sprites[1] as TriangleMesh).MoveVertice(1, Vector2.Lerp((sLeaser.sprites[2] as TriangleMesh).vertices[5] + Custom.DirVec((sLeaser.sprites[2] as TriangleMesh).vertices[4], (sLeaser.sprites[2] as TriangleMesh).vertices[5]) * 5f, vector2 + vector5 * 0f - camPos, 0.5f));
-        (sLeaser.sprites[1] as TriangleMesh).MoveVertice(2, Vector2.Lerp((sLeaser.sprites[2] as TriangleMesh).vertices[16] - Custom.DirVec((sLeaser.sprites[2] as TriangleMesh).vertices[16], (sLeaser.sprites[2] as TriangleMesh).vertices[17]) * 5f, vector2 + vector5 * 0f - camPos, 0.5f));
-        (sLeaser.sprites[1] as TriangleMesh).MoveVertice(3, Vector2.Lerp((sLeaser.sprites[2] as TriangleMesh).vertices[17] + Custom.DirVec((sLeaser.sprites[2] as TriangleMesh).vertices[16], (sLeaser.sprites[2] as TriangleMesh).vertices[17]) * 5f, vector2 + vector5 * 0f - camPos, 0.5f));
+        (sLeaser.sprites[1] as TriangleMesh).MoveVertice(0, Vector2.Lerp((sLeaser.sprites[2] as TriangleMesh).vertices[4] - Custom.DirVec((sLeaser.sprites[2] as TriangleMesh).vertices[4], (sLeaser.sprites[2] as TriangleMesh).vertices[5]) * 5f, vector2 - camPos, 0.5f));
+        (sLeaser.sprites[1] as TriangleMesh).MoveVertice(1, Vector2.Lerp((sLeaser.sprites[2] as TriangleMesh).vertices[5] + Custom.DirVec((sLeaser.sprites[2] as TriangleMesh).vertices[4], (sLeaser.sprites[2] as TriangleMesh).vertices[5]) * 5f, vector2 - camPos, 0.5f));
+        (sLeaser.sprites[1] as TriangleMesh).MoveVertice(2, Vector2.Lerp((sLeaser.sprites[2] as TriangleMesh).vertices[16] - Custom.DirVec((sLeaser.sprites[2] as TriangleMesh).vertices[16], (sLeaser.sprites[2] as TriangleMesh).vertices[17]) * 5f, vector2 - camPos, 0.5f));
+        (sLeaser.sprites[1] as TriangleMesh).MoveVertice(3, Vector2.Lerp((sLeaser.sprites[2] as TriangleMesh).vertices[17] + Custom.DirVec((sLeaser.sprites[2] as TriangleMesh).vertices[16], (sLeaser.sprites[2] as TriangleMesh).vertices[17]) * 5f, vector2 - camPos, 0.5f));
         // Colours are refreshed each frame because they depend on juice and the blink state.
         ApplyPalette(sLeaser, rCam, rCam.currentPalette);
     }

@@ -61,6 +61,7 @@ namespace UnityEngine {
     }
 
     public static class Mathf {
+        public const float PI = 3.1415927f;
         public static float Clamp01(float value) => value < 0f ? 0f : value > 1f ? 1f : value;
         public static float Sin(float f) => (float)Math.Sin(f);
         public static float Pow(float f, float p) => (float)Math.Pow(f, p);
