@@ -116,31 +116,31 @@ public class TranqSpear : Spear
             if (i == 0) {
                 // Head point is pulled halfway toward the anchor, keeping 5 * sizeFac (3.5) units
                 // of slack.
-                Vector2 vector = Custom.DirVec(maggotBody[i, 0], pos) * (Vector2.Distance(maggotBody[i, 0], pos) - (5f * sizeFac));
-                maggotBody[i, 0] += vector * 0.5f;
-                maggotBody[i, 2] += vector * 0.5f;
+                Vector2 headPull = Custom.DirVec(maggotBody[i, 0], pos) * (Vector2.Distance(maggotBody[i, 0], pos) - (5f * sizeFac));
+                maggotBody[i, 0] += headPull * 0.5f;
+                maggotBody[i, 2] += headPull * 0.5f;
             }
             else {
                 // Neighbour points split the length error equally so the chain keeps 3.5 units
                 // between them.
-                Vector2 vector2 = Custom.DirVec(maggotBody[i, 0], maggotBody[i - 1, 0]) * (Vector2.Distance(maggotBody[i, 0], maggotBody[i - 1, 0]) - (5f * sizeFac));
-                maggotBody[i, 0] += vector2 * 0.5f;
-                maggotBody[i, 2] += vector2 * 0.5f;
-                maggotBody[i - 1, 0] -= vector2 * 0.5f;
-                maggotBody[i - 1, 2] -= vector2 * 0.5f;
+                Vector2 linkPull = Custom.DirVec(maggotBody[i, 0], maggotBody[i - 1, 0]) * (Vector2.Distance(maggotBody[i, 0], maggotBody[i - 1, 0]) - (5f * sizeFac));
+                maggotBody[i, 0] += linkPull * 0.5f;
+                maggotBody[i, 2] += linkPull * 0.5f;
+                maggotBody[i - 1, 0] -= linkPull * 0.5f;
+                maggotBody[i - 1, 2] -= linkPull * 0.5f;
             }
         }
 
         // Grows from 0 to 1 as the body folds back past the anchor (dot product from 0.25 down to
         // -0.75), squared to soften small bends.
-        float num = Mathf.Pow(Mathf.InverseLerp(0.25f, -0.75f, Vector2.Dot((pos - maggotBody[0, 0]).normalized, (maggotBody[0, 0] - maggotBody[1, 0]).normalized)), 2f);
-        maggotBody[1, 2] -= Custom.DirVec(maggotBody[1, 0], pos) * num * 1.5f * sizeFac;
-        maggotBody[1, 0] -= Custom.DirVec(maggotBody[1, 0], pos) * num * 1.5f * sizeFac;
+        float foldBack = Mathf.Pow(Mathf.InverseLerp(0.25f, -0.75f, Vector2.Dot((pos - maggotBody[0, 0]).normalized, (maggotBody[0, 0] - maggotBody[1, 0]).normalized)), 2f);
+        maggotBody[1, 2] -= Custom.DirVec(maggotBody[1, 0], pos) * foldBack * 1.5f * sizeFac;
+        maggotBody[1, 0] -= Custom.DirVec(maggotBody[1, 0], pos) * foldBack * 1.5f * sizeFac;
 
         for (int j = 0; j < maggotBody.GetLength(0); j++) {
             // Extra pull toward a point 5 units behind the needle keeps a folded body from staying
             // kinked.
-            maggotBody[j, 2] += Custom.DirVec(maggotBody[j, 0], pos - needleDir * 5f) * num;
+            maggotBody[j, 2] += Custom.DirVec(maggotBody[j, 0], pos - needleDir * 5f) * foldBack;
         }
     }
     public override void InitiateSprites(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam)
@@ -180,23 +180,23 @@ public class TranqSpear : Spear
         }
 
         maggotColor = Color.Lerp(new Color(0.95f, 0.8f, 0.55f), palette.fogColor, 0.2f);
-        Color color = new Color(1f, 0f, 0f);
-        Color color2 = new Color(1f, 1f, 1f);
+        Color neckColor = new Color(1f, 0f, 0f);
+        Color highlightColor = new Color(1f, 1f, 1f);
         // Drier spears (higher maggotRot) shift toward duller brown and red tones.
         if (maggotRot > 0f) {
             maggotColor = Color.Lerp(maggotColor, new Color(0.6f, 0.4f, 0.2f), maggotRot);
-            color = Color.Lerp(color, new Color(0.7f, 0.2f, 0.2f), maggotRot);
-            color2 = Color.Lerp(color2, new Color(0.9f, 0.5f, 0.5f), maggotRot * 0.5f);
+            neckColor = Color.Lerp(neckColor, new Color(0.7f, 0.2f, 0.2f), maggotRot);
+            highlightColor = Color.Lerp(highlightColor, new Color(0.9f, 0.5f, 0.5f), maggotRot * 0.5f);
         }
         for (int i = 0; i < (sLeaser.sprites[2] as TriangleMesh).verticeColors.Length; i++) {
             float t = Mathf.InverseLerp(0f, (sLeaser.sprites[2] as TriangleMesh).verticeColors.Length - 1, i);
-            (sLeaser.sprites[2] as TriangleMesh).verticeColors[i] = Color.Lerp(color, maggotColor, 0.25f + Mathf.InverseLerp(0f, 0.2f + 0.8f * maggotRot, t) * 0.75f);
+            (sLeaser.sprites[2] as TriangleMesh).verticeColors[i] = Color.Lerp(neckColor, maggotColor, 0.25f + Mathf.InverseLerp(0f, 0.2f + 0.8f * maggotRot, t) * 0.75f);
         }
-        (sLeaser.sprites[2] as TriangleMesh).verticeColors[0] = color2;
-        (sLeaser.sprites[2] as TriangleMesh).verticeColors[1] = color2;
+        (sLeaser.sprites[2] as TriangleMesh).verticeColors[0] = highlightColor;
+        (sLeaser.sprites[2] as TriangleMesh).verticeColors[1] = highlightColor;
         for (int j = 0; j < (sLeaser.sprites[3] as TriangleMesh).verticeColors.Length; j++) {
             float t2 = Mathf.InverseLerp(0f, (sLeaser.sprites[3] as TriangleMesh).verticeColors.Length - 1, j);
-            (sLeaser.sprites[3] as TriangleMesh).verticeColors[j] = Custom.RGB2RGBA(color2, Mathf.InverseLerp(0f, 0.2f, t2) * (1f - 0.75f * maggotRot));
+            (sLeaser.sprites[3] as TriangleMesh).verticeColors[j] = Custom.RGB2RGBA(highlightColor, Mathf.InverseLerp(0f, 0.2f, t2) * (1f - 0.75f * maggotRot));
         }
     }
     public override void DrawSprites(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, float timeStacker, Vector2 camPos)
@@ -206,69 +206,69 @@ public class TranqSpear : Spear
         // that call must come first.
         needleDir = Custom.DegToVec(sLeaser.sprites[0].rotation);
 
-        Vector2 vector = needleDir * (mode == Mode.StuckInCreature ? 0f : 14f);
-        Vector2 vector2 = Vector2.Lerp(firstChunk.lastPos, firstChunk.pos, timeStacker) + vector;
-        Vector2 vector3 = Vector2.Lerp(maggotBody[0, 1], maggotBody[0, 0], timeStacker);
-        Vector2 vector4 = Vector2.Lerp(maggotBody[1, 1], maggotBody[1, 0], timeStacker);
+        Vector2 anchorOffset = needleDir * (mode == Mode.StuckInCreature ? 0f : 14f);
+        Vector2 anchor = Vector2.Lerp(firstChunk.lastPos, firstChunk.pos, timeStacker) + anchorOffset;
+        Vector2 head = Vector2.Lerp(maggotBody[0, 1], maggotBody[0, 0], timeStacker);
+        Vector2 tail = Vector2.Lerp(maggotBody[1, 1], maggotBody[1, 0], timeStacker);
 
-        Vector2 vector5 = -Vector3.Slerp(lastNeedleDir, needleDir, timeStacker);
-        Vector2 vector6 = Custom.DirVec(vector2, vector3);
-        Vector2 vector7 = Custom.DirVec(vector3, vector4);
-        vector2 -= vector5 * 7f * sizeFac;
-        vector4 += vector6 * (3 * (1f - bloat)) * sizeFac;
-        Vector2 vector8 = vector2 - vector5 * 18f;
-        float num = 0f;
+        Vector2 reverseNeedleDir = -Vector3.Slerp(lastNeedleDir, needleDir, timeStacker);
+        Vector2 anchorToHead = Custom.DirVec(anchor, head);
+        Vector2 headToTail = Custom.DirVec(head, tail);
+        anchor -= reverseNeedleDir * 7f * sizeFac;
+        tail += anchorToHead * (3 * (1f - bloat)) * sizeFac;
+        Vector2 lastPoint = anchor - reverseNeedleDir * 18f;
+        float lastWidth = 0f;
 
         // Longer stretched bodies are drawn thinner: width factor 1 at total length 20, easing to
         // 0.3 at 140.
-        float num2 = Custom.LerpMap(Vector2.Distance(vector2, vector3) + Vector2.Distance(vector3, vector4), 20f, 140f, 1f, 0.3f, 2f);
-        Vector2 a = Custom.DegToVec(-45f);
+        float widthFac = Custom.LerpMap(Vector2.Distance(anchor, head) + Vector2.Distance(head, tail), 20f, 140f, 1f, 0.3f, 2f);
+        Vector2 highlightDir = Custom.DegToVec(-45f);
 
         for (int i = 0; i < meshSegs; i++) {
             float val = Mathf.InverseLerp(1f, meshSegs - 1f, i);
             // The first two segments are fixed narrow widths (0.5 and 1.5) to form a neck at the
             // needle.
-            float num4 = (i < 2) ? (0.5f + i) : (Custom.LerpMap(val, 0.5f, 1f, Mathf.Lerp(3f, 2.5f, val), 1f, 3f) * num2);
+            float width = (i < 2) ? (0.5f + i) : (Custom.LerpMap(val, 0.5f, 1f, Mathf.Lerp(3f, 2.5f, val), 1f, 3f) * widthFac);
             if (bloat > 0 && i > 1) {
                 // Bloat widens the middle by up to 65%; squeeze moves a pinch along the body
                 // toward width 1.
-                num4 = Mathf.Lerp(num4 * (1.2f + 0.65f * Mathf.Sin(Mathf.PI * val) * bloat), 1, (0.5f + 0.5f * squeeze) * Mathf.InverseLerp(1f - squeeze - 0.1f, 1f - squeeze + 0.1f, val));
+                width = Mathf.Lerp(width * (1.2f + 0.65f * Mathf.Sin(Mathf.PI * val) * bloat), 1, (0.5f + 0.5f * squeeze) * Mathf.InverseLerp(1f - squeeze - 0.1f, 1f - squeeze + 0.1f, val));
             }
-            num4 *= sizeFac;
+            width *= sizeFac;
             Vector2 p;
             if (i == 0) {
-                p = vector2 - vector5 * 4f;
+                p = anchor - reverseNeedleDir * 4f;
             }
             else if (val < 0.5f) {
-                // First half of the body curves from the anchor to point 0, the second half from
-                // point 0 to point 1.
-                p = Custom.Bezier(vector2, vector2 + vector5 * 2f, vector3, vector3 - vector6 * 4f, Mathf.InverseLerp(0f, 0.5f, val));
+                // First half of the body curves from the anchor to the head, the second half from
+                // the head to the tail.
+                p = Custom.Bezier(anchor, anchor + reverseNeedleDir * 2f, head, head - anchorToHead * 4f, Mathf.InverseLerp(0f, 0.5f, val));
             }
             else {
-                p = Custom.Bezier(vector3, vector3 + vector6 * 4f, vector4, vector4 - vector7 * 2f, Mathf.InverseLerp(0.5f, 1f, val));
+                p = Custom.Bezier(head, head + anchorToHead * 4f, tail, tail - headToTail * 2f, Mathf.InverseLerp(0.5f, 1f, val));
             }
-            Vector2 perp = Custom.PerpendicularVector(p, vector8);
-            (sLeaser.sprites[2] as TriangleMesh).MoveVertice(i * 4, (vector8 + p) / 2f - perp * (num4 + num) * 0.5f - camPos);
-            (sLeaser.sprites[2] as TriangleMesh).MoveVertice(i * 4 + 1, (vector8 + p) / 2f + perp * (num4 + num) * 0.5f - camPos);
-            (sLeaser.sprites[2] as TriangleMesh).MoveVertice(i * 4 + 2, p - perp * num4 - camPos);
-            (sLeaser.sprites[2] as TriangleMesh).MoveVertice(i * 4 + 3, p + perp * num4 - camPos);
+            Vector2 perp = Custom.PerpendicularVector(p, lastPoint);
+            (sLeaser.sprites[2] as TriangleMesh).MoveVertice(i * 4, (lastPoint + p) / 2f - perp * (width + lastWidth) * 0.5f - camPos);
+            (sLeaser.sprites[2] as TriangleMesh).MoveVertice(i * 4 + 1, (lastPoint + p) / 2f + perp * (width + lastWidth) * 0.5f - camPos);
+            (sLeaser.sprites[2] as TriangleMesh).MoveVertice(i * 4 + 2, p - perp * width - camPos);
+            (sLeaser.sprites[2] as TriangleMesh).MoveVertice(i * 4 + 3, p + perp * width - camPos);
             // Only segments 2 to 7 get a highlight, matching the six segments of sprite 3.
             if (i > 1 && i < meshSegs - 1) {
                 float d = Mathf.Lerp(0.2f, 0.5f, Mathf.Sin(Mathf.PI * Mathf.Pow(Mathf.InverseLerp(2f, meshSegs - 2, i), 0.5f)));
-                (sLeaser.sprites[3] as TriangleMesh).MoveVertice((i - 2) * 4, (vector8 + a * num * d + p + a * num4 * d) / 2f - perp * (num4 + num) * 0.5f * d - camPos);
-                (sLeaser.sprites[3] as TriangleMesh).MoveVertice((i - 2) * 4 + 1, (vector8 + a * num * d + p + a * num4 * d) / 2f + perp * (num4 + num) * 0.5f * d - camPos);
-                (sLeaser.sprites[3] as TriangleMesh).MoveVertice((i - 2) * 4 + 2, p + a * num4 * d - perp * num4 * d - camPos);
-                (sLeaser.sprites[3] as TriangleMesh).MoveVertice((i - 2) * 4 + 3, p + a * num4 * d + perp * num4 * d - camPos);
+                (sLeaser.sprites[3] as TriangleMesh).MoveVertice((i - 2) * 4, (lastPoint + highlightDir * lastWidth * d + p + highlightDir * width * d) / 2f - perp * (width + lastWidth) * 0.5f * d - camPos);
+                (sLeaser.sprites[3] as TriangleMesh).MoveVertice((i - 2) * 4 + 1, (lastPoint + highlightDir * lastWidth * d + p + highlightDir * width * d) / 2f + perp * (width + lastWidth) * 0.5f * d - camPos);
+                (sLeaser.sprites[3] as TriangleMesh).MoveVertice((i - 2) * 4 + 2, p + highlightDir * width * d - perp * width * d - camPos);
+                (sLeaser.sprites[3] as TriangleMesh).MoveVertice((i - 2) * 4 + 3, p + highlightDir * width * d + perp * width * d - camPos);
             }
             // Each quad starts where the previous one ended, so the mesh stays continuous.
-            vector8 = p;
-            num = num4;
+            lastPoint = p;
+            lastWidth = width;
         }
 
-        (sLeaser.sprites[1] as TriangleMesh).MoveVertice(0, Vector2.Lerp((sLeaser.sprites[2] as TriangleMesh).vertices[4] - Custom.DirVec((sLeaser.sprites[2] as TriangleMesh).vertices[4], (sLeaser.sprites[2] as TriangleMesh).vertices[5]) * 5f, vector2 - camPos, 0.5f));
-        (sLeaser.sprites[1] as TriangleMesh).MoveVertice(1, Vector2.Lerp((sLeaser.sprites[2] as TriangleMesh).vertices[5] + Custom.DirVec((sLeaser.sprites[2] as TriangleMesh).vertices[4], (sLeaser.sprites[2] as TriangleMesh).vertices[5]) * 5f, vector2 - camPos, 0.5f));
-        (sLeaser.sprites[1] as TriangleMesh).MoveVertice(2, Vector2.Lerp((sLeaser.sprites[2] as TriangleMesh).vertices[16] - Custom.DirVec((sLeaser.sprites[2] as TriangleMesh).vertices[16], (sLeaser.sprites[2] as TriangleMesh).vertices[17]) * 5f, vector2 - camPos, 0.5f));
-        (sLeaser.sprites[1] as TriangleMesh).MoveVertice(3, Vector2.Lerp((sLeaser.sprites[2] as TriangleMesh).vertices[17] + Custom.DirVec((sLeaser.sprites[2] as TriangleMesh).vertices[16], (sLeaser.sprites[2] as TriangleMesh).vertices[17]) * 5f, vector2 - camPos, 0.5f));
+        (sLeaser.sprites[1] as TriangleMesh).MoveVertice(0, Vector2.Lerp((sLeaser.sprites[2] as TriangleMesh).vertices[4] - Custom.DirVec((sLeaser.sprites[2] as TriangleMesh).vertices[4], (sLeaser.sprites[2] as TriangleMesh).vertices[5]) * 5f, anchor - camPos, 0.5f));
+        (sLeaser.sprites[1] as TriangleMesh).MoveVertice(1, Vector2.Lerp((sLeaser.sprites[2] as TriangleMesh).vertices[5] + Custom.DirVec((sLeaser.sprites[2] as TriangleMesh).vertices[4], (sLeaser.sprites[2] as TriangleMesh).vertices[5]) * 5f, anchor - camPos, 0.5f));
+        (sLeaser.sprites[1] as TriangleMesh).MoveVertice(2, Vector2.Lerp((sLeaser.sprites[2] as TriangleMesh).vertices[16] - Custom.DirVec((sLeaser.sprites[2] as TriangleMesh).vertices[16], (sLeaser.sprites[2] as TriangleMesh).vertices[17]) * 5f, anchor - camPos, 0.5f));
+        (sLeaser.sprites[1] as TriangleMesh).MoveVertice(3, Vector2.Lerp((sLeaser.sprites[2] as TriangleMesh).vertices[17] + Custom.DirVec((sLeaser.sprites[2] as TriangleMesh).vertices[16], (sLeaser.sprites[2] as TriangleMesh).vertices[17]) * 5f, anchor - camPos, 0.5f));
         // Colours are refreshed each frame because they depend on juice and the blink state.
         ApplyPalette(sLeaser, rCam, rCam.currentPalette);
     }
