@@ -159,15 +159,15 @@ public class TranqSpear : Spear
 
         AddToContainer(sLeaser, rCam, null);
     }
-    public override void AddToContainer(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, FContainer newContatiner)
+    public override void AddToContainer(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, FContainer newContainer)
     {
-        if (newContatiner == null) newContatiner = rCam.ReturnFContainer("Items");
+        if (newContainer == null) newContainer = rCam.ReturnFContainer("Items");
 
-        newContatiner.AddChild(sLeaser.sprites[0]);
-        newContatiner.AddChild(sLeaser.sprites[2]);
-        newContatiner.AddChild(sLeaser.sprites[3]);
+        newContainer.AddChild(sLeaser.sprites[0]);
+        newContainer.AddChild(sLeaser.sprites[2]);
+        newContainer.AddChild(sLeaser.sprites[3]);
         // Added last so the band draws over the body and highlight.
-        newContatiner.AddChild(sLeaser.sprites[1]);
+        newContainer.AddChild(sLeaser.sprites[1]);
     }
     public override void ApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette)
     {
