@@ -1,3 +1,4 @@
+using System.Globalization;
 using Fisobs.Core;
 
 namespace Tranqspears;
@@ -25,5 +26,5 @@ public class TranqSpearAbstract : AbstractSpear
     /// <summary>
     /// Juice is written as custom save data, which Parse reads back.
     /// </summary>
-    public override string ToString() => this.SaveToString($"{juice}");
+    public override string ToString() => this.SaveToString(juice.ToString(CultureInfo.InvariantCulture));
 }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using Fisobs.Core;
 using Fisobs.Items;
 using Fisobs.Properties;
@@ -18,9 +19,9 @@ public class TranqSpearFisob : Fisob
     public override AbstractPhysicalObject Parse(World world, EntitySaveData entitySaveData, SandboxUnlock unlock)
     {
         TranqSpearAbstract tranqSpear = new TranqSpearAbstract(world, null, entitySaveData.Pos, entitySaveData.ID);
-        // Empty custom data means a full spear; the text is parsed with the current culture, the
+        // Empty custom data means a full spear; the text is parsed with the invariant culture, the
         // same one used when it was written.
-        tranqSpear.juice = entitySaveData.CustomData != string.Empty ? float.Parse(entitySaveData.CustomData) : 1f;
+        tranqSpear.juice = entitySaveData.CustomData != string.Empty ? float.Parse(entitySaveData.CustomData, CultureInfo.InvariantCulture) : 1f;
         return tranqSpear;
     }
 

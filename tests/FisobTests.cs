@@ -1,3 +1,4 @@
+using System.Globalization;
 using Fisobs.Core;
 using Fisobs.Properties;
 using Tranqspears;
@@ -17,6 +18,12 @@ public class FisobTests {
         Assert.Same(Enums.TranqSpear, loaded.type);
         Assert.Equal(0.42f, loaded.juice);
         Assert.Equal(1f, Assert.IsType<TranqSpearAbstract>(Content.Load(world, NewSpear(0.3f).SaveToString(""))).juice);
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        string saved = spear.ToString();
+        CultureInfo.CurrentCulture = new CultureInfo("en-US");
+        try { Assert.Equal(0.42f, Assert.IsType<TranqSpearAbstract>(Content.Load(world, saved)).juice); }
+        finally { CultureInfo.CurrentCulture = culture; }
     }
 
     [Fact]
